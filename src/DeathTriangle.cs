@@ -30,6 +30,7 @@ public class DeathTriangle : MonoBehaviour {
         _vy = vels.y;
 
         Quaternion _to = Quaternion.Euler(0,0,angle);
+        transform.rotation = _to;
     }
 
     void Update() {

@@ -539,6 +539,8 @@ public class GameController : MonoBehaviour
 
 	public void cleanUpGameObjects()
 	{
+		_gen.clearLevel();
+		Destroy(_player);
 	}
 
 	//gets the exact screen coords
@@ -655,6 +657,7 @@ public class GameController : MonoBehaviour
 			 !Achievements.getAchievement(Achievements.id_goldentouch)){
 			Achievements.unlockAchievement(Achievements.id_goldentouch);
 		}
+		checkPossibleCupAchievements();
 	}
 
 	private void checkPossibleCupAchievements()
@@ -882,6 +885,7 @@ public class GameController : MonoBehaviour
 		pauseToggle ();
 		state = TITLE_MENU;
 		cleanUpGameObjects ();
+		addTransition("Title", true);
 	}
 
 	private void addPauseMenu(){
