@@ -41,6 +41,16 @@ namespace UnityEngine
 			build(_scenes[name]);
 		}
 
+		// Ends every object, kept ones too, as quitting the player would.
+		public static void reset()
+		{
+			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) destroyLater(g);
+			flushDestroy();
+			_pendingScene = null;
+			currentScene = string.Empty;
+			Input.endFrame();
+		}
+
 		public static void frame(float dt)
 		{
 			Time.advance(dt);
@@ -70,9 +80,13 @@ namespace UnityEngine
 			return objects.FirstOrDefault(g => (g.name == name || g.tag == name) && g.activeInHierarchy);
 		}
 
-		// A contact between two objects, as the physics engine would report it.
+		// A contact between two objects, as the physics engine would report it: after their Start.
 		public static void contact(GameObject a, GameObject b)
 		{
+			foreach (MonoBehaviour m in a.GetComponents<MonoBehaviour>().Concat(b.GetComponents<MonoBehaviour>()))
+			{
+				if (runs(m) && !m.started) { m.started = true; send(m, "Start"); }
+			}
 			Collider2D ca = a.GetComponent<Collider2D>() ?? a.AddComponent<BoxCollider2D>();
 			Collider2D cb = b.GetComponent<Collider2D>() ?? b.AddComponent<BoxCollider2D>();
 			foreach (var (self, other, col) in new[] { (a, b, cb), (b, a, ca) })
