@@ -169,8 +169,6 @@ public static class GameHost
 		button("BtnNext", 0.4f, -0.4f, complete);
 		button("BtnReplay", 0, -0.4f, complete);
 		button("BtnBack", -0.4f, -0.4f, complete);
-		button("BtnFacebook", -0.2f, -0.65f, complete);
-		button("BtnTwitter", 0.2f, -0.65f, complete);
 		add<LevelComplete>(complete, l => l.cupPFs = new[] { "gold", "silver", "bronze" }.Select(n =>
 		{
 			GameObject cup = make("cup_" + n, sprite("cup_" + n, 0.3f, 0.3f));
@@ -184,6 +182,8 @@ public static class GameHost
 		button("BtnBack", 0, -0.3f, over);
 		button("cont_no", 0.4f, -0.3f, over);
 		button("BtnWatchVideo", 0, 0.2f, over);
+		button("BtnFacebook", -0.2f, -0.6f, over);
+		button("BtnTwitter", 0.2f, -0.6f, over);
 		add<GameOver>(over);
 		gc.gameOverMenuPF = over;
 

@@ -80,6 +80,7 @@ public class Bomb : BasicObject {
 
 		translateStartPosition();
 		_curPos = transform.position;
+		_inTunnel = false;
 
 		_rb.isKinematic = false;
 	}

@@ -69,6 +69,7 @@ public class Generator : MonoBehaviour {
 	public void createLevel() {
 		clearLevel();
 		_gc.checkpointReached = false;
+		GameController.levelShared = false;
 
 		foreach (XmlNode node in _level.ChildNodes) {
 			XmlElement e = node as XmlElement;

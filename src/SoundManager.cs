@@ -22,6 +22,7 @@ public class SoundManager : MonoBehaviour {
 	AudioSource _music;
 	SoundMusicTypes _musicType;
 	bool _hasMusic;
+	bool _musicLoop;
 	float _musicVolume;
 	float _fadeTarget;
 	float _fadeSpeed;
@@ -91,6 +92,7 @@ public class SoundManager : MonoBehaviour {
 		SoundManager sm = instance;
 		sm._musicType = type;
 		sm._hasMusic = true;
+		sm._musicLoop = loop;
 		sm._musicVolume = volume;
 		sm._fadeSpeed = fadeInSpeed;
 		sm._fadeTarget = volume;
@@ -122,7 +124,7 @@ public class SoundManager : MonoBehaviour {
 
 	public static void restartMusic() {
 		if (instance._hasMusic) {
-			PlayMusic(instance._musicType, instance._musicVolume, 0, instance._music.loop);
+			PlayMusic(instance._musicType, instance._musicVolume, 0, instance._musicLoop);
 		}
 	}
 
