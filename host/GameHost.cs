@@ -223,7 +223,7 @@ public static class GameHost
 	static void video(string clipName, string next)
 	{
 		camera();
-		GameObject v = make(clipName);
+		GameObject v = make(clipName, sprite(clipName, 2.2f, 4f));
 		add<GAFMovieClip>(v, m => m.length = 3);
 		add<GAFVideo>(v, g => { g.nextScene = next; g.useTransition = true; });
 	}
