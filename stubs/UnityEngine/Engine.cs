@@ -89,7 +89,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static int targetFrameRate;
-		public static string loadedLevelName { get { return Runner.currentScene; } }
 		// The scene is swapped at the end of the frame.
 		public static void LoadLevel(string name) { Runner.requestLoad(name); }
 		public static void OpenURL(string url) { Debug.Log("[application] open url " + url); }
@@ -185,7 +184,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 	}
 
 	public class BoxCollider2D : Collider2D

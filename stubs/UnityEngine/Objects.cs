@@ -154,8 +154,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{
 			Vector3 pos = position;
