@@ -44,10 +44,10 @@ public class LivesTests
 		foreach (var (level, bucket) in new[] { (10, "<= Level 10"), (11, "Level 10 - Level 20"), (30, "Level 20 - Level 30"), (31, ">= Level 30") })
 		{
 			Play.boot(level);
+			int before = GameServices.tracked.Count;
 			Play.gc.gameOver();
 			Play.gc.gameOver();
-			Assert.Equal("screen Game Over " + bucket, GameServices.tracked.Last());
-			Assert.Equal(1, GameServices.tracked.Count(t => t.EndsWith(bucket)) - GameServices.tracked.Take(GameServices.tracked.Count - 1).Count(t => t.EndsWith(bucket)));
+			Assert.Equal(new[] { "screen Game Over " + bucket }, GameServices.tracked.Skip(before));
 		}
 	}
 
