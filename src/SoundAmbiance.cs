@@ -11,7 +11,6 @@ public class SoundAmbiance : MonoBehaviour {
 
 	static SoundAmbiance _instance;
 	static List<SoundManager.SFXTypes> _loops = new List<SoundManager.SFXTypes>();
-	static bool _raining;
 	static bool _playing;
 
 	float _thunderWait = 5;
@@ -19,7 +18,6 @@ public class SoundAmbiance : MonoBehaviour {
 	public static void setAmbianceLoops(GameController gc) {
 		stopInGameBg();
 		_loops.Clear();
-		_raining = gc.isRaining;
 		if (gc.hasWater) {
 			_loops.Add(SoundManager.SFXTypes.underwater_loop);
 		}
@@ -55,11 +53,11 @@ public class SoundAmbiance : MonoBehaviour {
 	}
 
 	void Update() {
-		if (!_playing || !_raining || GameController.isPaused) {
+		if (!_playing || GameController.isPaused) {
 			return;
 		}
 		GameController gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		if (gc.state != gc.IN_GAME) {
+		if (!gc.isRaining || gc.state != gc.IN_GAME) {
 			return;
 		}
 
