@@ -3,7 +3,6 @@
 // GameController object, runs frames at 1/30 s and delivers the player's input and the physics
 // contacts that it is told of. Usage: Host [--save FILE] [--platform NAME] [--qa] < commands
 using System;
-using System.Globalization;
 
 public static class Program
 {
