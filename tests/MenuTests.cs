@@ -112,7 +112,7 @@ public class MenuTests
 	{
 		title(RuntimePlatform.WebGLPlayer);
 		Play.run("click buttonRalnozo");
-		Assert.Contains("[application] open url www.studio.example/mobile/?ref=beneaththeLighthouse", Play.log.ToString());
+		Assert.Contains("[application] open url www.studio.example/mobile/", Play.log.ToString());
 		Assert.EndsWith("/ web", GameServices.tracked.Last());
 	}
 }

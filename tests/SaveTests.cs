@@ -36,7 +36,7 @@ public class SaveTests
 	[Fact]
 	public void CompletingALevelUnlocksTheNextAcrossRuns()
 	{
-		string file = Path.Combine(Path.GetTempPath(), "lighthouse-save-test.txt");
+		string file = Path.Combine(Path.GetTempPath(), "game-save-test.txt");
 		File.Delete(file);
 		Play.boot(1, save: () => PlayerPrefs.load(file));
 		Play.run("frames 60");
