@@ -541,6 +541,7 @@ public class GameController : MonoBehaviour
 	{
 		_gen.clearLevel();
 		Destroy(_player);
+		SoundAmbiance.stopInGameBg();
 	}
 
 	//gets the exact screen coords
@@ -891,6 +892,8 @@ public class GameController : MonoBehaviour
 	private void addPauseMenu(){
 		if(_pauseMenu == null){
 			_pauseMenu = GameObject.Instantiate (pausePF) as GameObject; 
+			Vector3 camPos = Camera.main.transform.position;
+			_pauseMenu.transform.position = new Vector3(camPos.x, camPos.y, _pauseMenu.transform.position.z);
 		}
 	}
 
