@@ -180,7 +180,6 @@ public static class GameHost
 		GameObject over = make("gameOver", sprite("gameOver", 1.6f, 1.2f));
 		button("BtnReplay", -0.4f, -0.3f, over);
 		button("BtnBack", 0, -0.3f, over);
-		button("cont_no", 0.4f, -0.3f, over);
 		button("BtnWatchVideo", 0, 0.2f, over);
 		button("BtnFacebook", -0.2f, -0.6f, over);
 		button("BtnTwitter", 0.2f, -0.6f, over);

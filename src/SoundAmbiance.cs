@@ -17,6 +17,7 @@ public class SoundAmbiance : MonoBehaviour {
 
 	public static void setAmbianceLoops(GameController gc) {
 		stopInGameBg();
+		SoundManager.stopSFX(SoundManager.SFXTypes.waves_loop); // the menus' loop (GameController.playGUISFX)
 		_loops.Clear();
 		if (gc.hasWater) {
 			_loops.Add(SoundManager.SFXTypes.underwater_loop);

@@ -32,6 +32,7 @@ public class LivesTests
 		Assert.True(Play.player == null);
 		Assert.NotNull(Play.find("gameOver(Clone)"));
 		Assert.Null(Play.find("BtnWatchVideo"));
+		Assert.Null(Play.find("cont_no"));
 		Play.run("click BtnReplay");
 		Play.until(() => Play.player != null && Transition.GetInstance() == null);
 		Assert.Equal(3, Play.gc.numFullHearts);
@@ -115,6 +116,16 @@ public class LivesTests
 		Assert.EndsWith("[sound] loop waves_loop volume 0.6 pitch 1", Play.log.ToString().Trim());
 		Play.run("frames 30");
 		Assert.True(timer.getTime() > t);
+	}
+
+	[Fact]
+	public void ThePauseMenuOpensOnTheCamera()
+	{
+		Play.boot(1);
+		Play.run("suspend");
+		Vector3 cam = Camera.main.transform.position;
+		Assert.Equal(cam.x, Play.find("pause(Clone)").transform.position.x, 3);
+		Assert.Equal(cam.y, Play.find("pause(Clone)").transform.position.y, 3);
 	}
 
 	[Fact]

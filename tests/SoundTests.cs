@@ -17,6 +17,24 @@ public class SoundTests
 	}
 
 	[Fact]
+	public void TheTitleHasNoLevelLoopsAndALevelHasNoMenuLoop()
+	{
+		Play.boot(8, save: SaveData.unlockAllLevels);
+		Play.until(() => Transition.GetInstance() == null);
+		Play.run("suspend", "click home");
+		string log = Play.log.ToString();
+		Assert.True(log.LastIndexOf("stop rain_loop") > log.LastIndexOf("loop rain_loop"));
+		Play.until(() => Runner.currentScene == "Title" && Transition.GetInstance() == null);
+		Play.run("click BtnPlay");
+		Play.until(() => Runner.currentScene == "LevelSelect" && Transition.GetInstance() == null);
+		Play.run("click lvl_8");
+		Play.until(() => Play.player != null);
+		log = Play.log.ToString();
+		Assert.True(log.LastIndexOf("stop waves_loop") > log.LastIndexOf("loop waves_loop"));
+		Assert.True(log.LastIndexOf("loop rain_loop") > log.LastIndexOf("stop rain_loop"));
+	}
+
+	[Fact]
 	public void TheSfxAndMusicButtonsMuteAndAreKeptInTheSave()
 	{
 		Play.boot();
