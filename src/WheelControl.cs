@@ -11,7 +11,8 @@ public class WheelControl : BasicObject {
 	const float AUTO_TURN_SPEED = 30f;
 
 	public bool locked;
-	// Keeps its last value while there is no player, so the wheel a player died in is still known.
+	// The wheel the player last rode: kept while she is between wheels or dead, so the wheel she
+	// died in is still known, until another wheel takes her.
 	public bool withPlayer;
 
 	GameController _gc;
@@ -56,12 +57,15 @@ public class WheelControl : BasicObject {
 		}
 
 		GameObject player = _gc.GetPlayer();
+		bool inside = withPlayer;
 		if (player != null) {
-			withPlayer = Utils.distance(player.transform.position, transform.position) <= radius;
+			inside = Utils.distance(player.transform.position, transform.position) <= radius;
 			// A player that reaches this wheel rides it.
-			if (withPlayer && !_autoTurn && player.transform.parent != transform) {
+			if (inside && !_autoTurn && player.transform.parent != transform) {
 				player.transform.parent = transform;
 			}
+			Transform parent = player.transform.parent;
+			withPlayer = inside || withPlayer && (parent == transform || parent == null);
 		}
 
 		if (_autoTurn) {
@@ -69,7 +73,7 @@ public class WheelControl : BasicObject {
 			return;
 		}
 
-		if (withPlayer && !locked && InputHandler.touchDown) {
+		if (inside && !locked && InputHandler.touchDown) {
 			// Measured from the camera, so the camera following the player adds no turn.
 			float x = InputHandler.touchPos.x - Camera.main.transform.position.x;
 			if (_dragging && x != _lastX) {
