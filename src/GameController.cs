@@ -445,7 +445,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 
-		SoundManager.PlaySFX(SoundManager.SFXTypes.heart_collect, 0.5f, 1f,false,false);
+		if(!noSFX){ SoundManager.PlaySFX(SoundManager.SFXTypes.heart_collect, 0.5f, 1f,false,false); }
 		
 		numFullHearts++;
 		// Gains are capped at numHearts.
@@ -725,7 +725,9 @@ public class GameController : MonoBehaviour
 		if(state == LEVEL_COMPLETE){ return; }
 
 		state = LEVEL_COMPLETE;
-		levelUnlocked = gameLevel + 1;
+		if(gameLevel + 1 > levelUnlocked){ // a replayed level never locks later ones
+			levelUnlocked = gameLevel + 1;
+		}
 		SaveData.setLevelUnlocked(levelUnlocked);
 		
 		//check for achievement added

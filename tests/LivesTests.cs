@@ -40,6 +40,17 @@ public class LivesTests
 	}
 
 	[Fact]
+	public void DyingBetweenWheelsCountsTheWheelSheLastRode()
+	{
+		Play.boot(1);
+		Play.run("move Player -0.96 -0.56", "frames 2", "touch axe Player", "frames 1");
+		Assert.Equal(2, Play.gc.numFullHearts);
+		Assert.Same(Play.gen.wheels[0].transform, Play.find("girlDeath").transform.parent);
+		Play.until(() => Play.player != null);
+		Assert.Equal(-1.92f, Play.player.transform.position.x, 3);
+	}
+
+	[Fact]
 	public void GameOverIsTrackedInTheBucketOfItsLevel()
 	{
 		foreach (var (level, bucket) in new[] { (10, "<= Level 10"), (11, "Level 10 - Level 20"), (30, "Level 20 - Level 30"), (31, ">= Level 30") })
@@ -63,9 +74,11 @@ public class LivesTests
 		die();
 		die();
 		die();
+		int before = Play.log.ToString().Length;
 		Play.run("frames 20", "click BtnWatchVideo");
 		Play.until(() => Play.player != null);
 		Assert.Equal(3, Play.gc.numFullHearts);
+		Assert.DoesNotContain("heart_collect", Play.log.ToString().Substring(before));
 		Assert.Null(Play.find("gameOver(Clone)"));
 		Assert.Equal(0.04f, Play.player.transform.position.x, 3);
 		Assert.Equal(-0.44f, Play.player.transform.position.y, 3);
@@ -81,6 +94,7 @@ public class LivesTests
 		Play.until(() => Play.player != null);
 		Play.run("touch heart Player");
 		Assert.Equal(3, Play.gc.numFullHearts);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Play.log.ToString(), "heart_collect"));
 		Play.gc.heartCollected();
 		Assert.Equal(3, Play.gc.numFullHearts);
 		Play.until(() => Play.find("heart") == null);

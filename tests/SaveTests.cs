@@ -81,6 +81,17 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void ReplayingALevelLocksNoLaterOne()
+	{
+		Play.boot(1, save: () => { for (int i = 2; i <= 5; i++) SaveData.setLevelUnlocked(i); });
+		completeLevel();
+		Play.run("click BtnBack");
+		Play.until(() => Play.find("lvl_40") != null);
+		Assert.False(Play.find("lvl_5").GetComponent<BasicButton>().unavailable);
+		Assert.True(Play.find("lvl_6").GetComponent<BasicButton>().unavailable);
+	}
+
+	[Fact]
 	public void LevelSelectShowsEachLevelWithItsCupTimeAndLock()
 	{
 		Play.boot(save: () =>
