@@ -5,13 +5,6 @@ using Xunit;
 
 public class LivesTests
 {
-	static void die()
-	{
-		Play.until(() => Play.player != null && !GirlDeathControl.exists);
-		Play.gc.playerDied();
-		Play.run("frames 1");
-	}
-
 	[Fact]
 	public void AnAxeKillsAndTheThirdDeathEndsTheGame()
 	{
@@ -22,8 +15,8 @@ public class LivesTests
 		Assert.Equal(Enumerable.Range(0, 8).Select(i => i * 45f), Runner.objects.Where(o => o.name == "deathTriangle").Select(o => (float)System.Math.Round(o.transform.eulerAngles.z)));
 		Play.until(() => Play.player != null);
 		Assert.Equal(-1.92f, Play.player.transform.position.x, 3);
-		die();
-		die();
+		Play.die();
+		Play.die();
 		Assert.Equal(Play.gc.GAME_OVER, Play.gc.state);
 		Assert.Equal(new[] { "heartUI_empty", "heartUI_empty", "heartUI_empty" }, Runner.objects.Where(o => o.name == "heartUI(Clone)").Select(o => o.GetComponent<SpriteRenderer>().sprite.name));
 		Assert.Equal("screen Game Over <= Level 10", GameServices.tracked.Last());
@@ -71,9 +64,9 @@ public class LivesTests
 		Assert.False(Play.gc.checkpointReached);
 		Play.run("move Player 0.18 -0.44", "frames 2");
 		Assert.True(Play.gc.checkpointReached);
-		die();
-		die();
-		die();
+		Play.die();
+		Play.die();
+		Play.die();
 		int before = Play.log.ToString().Length;
 		Play.run("frames 20", "click BtnWatchVideo");
 		Play.until(() => Play.player != null);
@@ -90,7 +83,7 @@ public class LivesTests
 	public void ACollectedHeartComesBackButNeverPastThree()
 	{
 		Play.boot(7);
-		die();
+		Play.die();
 		Play.until(() => Play.player != null);
 		Play.run("touch heart Player");
 		Assert.Equal(3, Play.gc.numFullHearts);
@@ -105,9 +98,9 @@ public class LivesTests
 	{
 		Play.boot(1, platform: RuntimePlatform.WebGLPlayer);
 		Assert.Equal(0, Play.count("heartUI(Clone)"));
-		die();
-		die();
-		die();
+		Play.die();
+		Play.die();
+		Play.die();
 		Assert.Equal(Play.gc.IN_GAME, Play.gc.state);
 	}
 
@@ -177,7 +170,7 @@ public class LivesTests
 	public void DebugModeKeepsThePlayerAlive()
 	{
 		Play.boot();
-		Play.until(() => Runner.currentScene == "Title" && Transition.GetInstance() == null);
+		Play.scene("Title");
 		Play.run("click DebugButton");
 		Assert.True(Play.gc.cheatsEnabled);
 		Assert.Equal("DebugButton_alt_up", Play.find("DebugButton").GetComponent<SpriteRenderer>().sprite.name);

@@ -8,13 +8,7 @@ public class MenuTests
 	static void title(RuntimePlatform platform = RuntimePlatform.WindowsPlayer, bool twoLevels = false)
 	{
 		Play.boot(platform: platform, save: () => { if (twoLevels) SaveData.setLevelUnlocked(2); });
-		scene("Title");
-	}
-
-	static void scene(string name)
-	{
-		Play.until(() => Runner.currentScene == name && Transition.GetInstance() == null, 900);
-		Play.run("frames 1");
+		Play.scene("Title");
 	}
 
 	[Fact]
@@ -22,8 +16,8 @@ public class MenuTests
 	{
 		title();
 		Play.run("key space");
-		scene("StoryOpen");
-		scene("Game");
+		Play.scene("StoryOpen");
+		Play.scene("Game");
 		Play.until(() => Play.player != null);
 		Assert.Equal(1, GameController.gameLevel);
 	}
@@ -33,11 +27,11 @@ public class MenuTests
 	{
 		title(twoLevels: true);
 		Play.run("click BtnPlay");
-		scene("LevelSelect");
+		Play.scene("LevelSelect");
 		Play.run("click lvl_3");
 		Assert.True(Transition.GetInstance() == null);
 		Play.run("click lvl_2");
-		scene("Game");
+		Play.scene("Game");
 		Assert.Equal(2, GameController.gameLevel);
 		Assert.NotNull(Play.player);
 	}
@@ -47,14 +41,14 @@ public class MenuTests
 	{
 		title(twoLevels: true);
 		Play.gc.gotoLevelSelect();
-		scene("LevelSelect");
+		Play.scene("LevelSelect");
 		Play.run("click BtnVideo_0");
-		scene("StoryOpen");
+		Play.scene("StoryOpen");
 		Play.run("frames 40", "click SkipButton");
-		scene("LevelSelect");
+		Play.scene("LevelSelect");
 		Assert.Equal(string.Empty, GAFVideo.sceneOverride);
 		Play.run("click BtnBack");
-		scene("Title");
+		Play.scene("Title");
 	}
 
 	[Fact]
@@ -62,14 +56,14 @@ public class MenuTests
 	{
 		title(twoLevels: true);
 		Play.gc.gotoLevelSelect();
-		scene("LevelSelect");
+		Play.scene("LevelSelect");
 		Play.run("click BtnVideo_1");
-		scene("StoryClose");
-		scene("Credits");
+		Play.scene("StoryClose");
+		Play.scene("Credits");
 		Assert.Equal(Play.gc.CREDITS, Play.gc.state);
 		Assert.Contains("[sound] loop main volume 0.8", Play.log.ToString());
 		Play.run("click goto_level_select");
-		scene("LevelSelect");
+		Play.scene("LevelSelect");
 	}
 
 	[Fact]

@@ -56,6 +56,13 @@ static class Play
 		Assert.True(condition(), "condition not reached in " + limit + " frames");
 	}
 
+	// Runs frames until the scene is loaded and its transition is over, then one more.
+	public static void scene(string name)
+	{
+		until(() => Runner.currentScene == name && Transition.GetInstance() == null, 900);
+		run("frames 1");
+	}
+
 	public static void die()
 	{
 		until(() => player != null && !GirlDeathControl.exists);

@@ -24,9 +24,9 @@ public class SoundTests
 		Play.run("suspend", "click home");
 		string log = Play.log.ToString();
 		Assert.True(log.LastIndexOf("stop rain_loop") > log.LastIndexOf("loop rain_loop"));
-		Play.until(() => Runner.currentScene == "Title" && Transition.GetInstance() == null);
+		Play.scene("Title");
 		Play.run("click BtnPlay");
-		Play.until(() => Runner.currentScene == "LevelSelect" && Transition.GetInstance() == null);
+		Play.scene("LevelSelect");
 		Play.run("click lvl_8");
 		Play.until(() => Play.player != null);
 		log = Play.log.ToString();
@@ -38,7 +38,7 @@ public class SoundTests
 	public void TheSfxAndMusicButtonsMuteAndAreKeptInTheSave()
 	{
 		Play.boot();
-		Play.until(() => Runner.currentScene == "Title" && Transition.GetInstance() == null);
+		Play.scene("Title");
 		Play.run("click sfx", "click music");
 		Assert.Equal(1, PlayerPrefs.GetInt("sfx_mute"));
 		Assert.Equal(1, PlayerPrefs.GetInt("music_mute"));
