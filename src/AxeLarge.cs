@@ -23,8 +23,7 @@ public class AxeLarge : MonoBehaviour {
 		pos.y -= 0.04f;
 		transform.position = pos;
 
-		// Reads the quaternion z component, not an Euler angle; it is 0 for an unrotated axe.
-		_angle = transform.localRotation.z;
+		_angle = transform.localEulerAngles.z;
 	}
 
 	void Update() {

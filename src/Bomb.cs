@@ -123,21 +123,22 @@ public class Bomb : BasicObject {
 	}
 
 	/// <summary>
-	/// Radius is overwritten with the wheel radius plus 0.2 for each wheel checked. An in-tunnel
-	/// bomb that reaches any wheel explodes.
+	/// A wheel is reached within its radius plus 0.2, which becomes the radius once the bomb
+	/// attaches to it. An in-tunnel bomb that reaches any wheel explodes.
 	/// </summary>
 	public void GetWheel() {
 		float dist = 0;
 		for (int i = 0; i < _gen.wheels.Count; i++) {
 			GameObject go = _gen.wheels[i];
 			dist = Utils.distance(transform.position,  go.transform.position);
-			radius = go.GetComponent<WheelControl>().radius + 0.2f;
-			if (dist <= radius) {
+			float wheelRadius = go.GetComponent<WheelControl>().radius + 0.2f;
+			if (dist <= wheelRadius) {
 				if (_inTunnel) {
 					blowUp();
 				} else {
 					_pt = go.transform;
 					transform.parent = _pt;
+					radius = wheelRadius;
 				}
 			}
 		}

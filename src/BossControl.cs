@@ -165,7 +165,7 @@ public class BossControl : MonoBehaviour {
             _curPos.y+=_vy;
             this.transform.position = _curPos;
 
-            // Landing is detected only once the boss drops below the next wheel's height; x is
+            // Landing is detected only once the boss drops below its place at the next wheel; x is
             // never changed during the fall.
             if (_curPos.y<_nextPos.y) {
                 setState(State.IDLE);
@@ -192,6 +192,7 @@ public class BossControl : MonoBehaviour {
 
         if (_posIndex + 1 < _ts.Count) {
             _nextPos = _ts[_posIndex+1].position;
+            _nextPos.y-=2.45f;
         } else {
             // After the last wheel the target is below the level: for 100 rows, 100 * 0.08 * -0.5
             // - 2.5 = -6.5.

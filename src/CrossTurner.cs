@@ -34,7 +34,7 @@ public class CrossTurner : MonoBehaviour {
 
         _dir = dir;
 
-        _angle = transform.localRotation.z;
+        _angle = transform.localEulerAngles.z;
         _size = new Vector2(0,0);
 
         // Sets up every child tagged "Part" and keeps the largest width and height among them.

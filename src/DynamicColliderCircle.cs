@@ -56,6 +56,6 @@ public class DynamicColliderCircle : BasicObject {
     }
 
     public void toggleCollider(bool b) {
-        _col.enabled = false;
+        _col.enabled = b;
     }
 }

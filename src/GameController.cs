@@ -305,8 +305,8 @@ public class GameController : MonoBehaviour
 
 	public GameObject getCurrentWheel()
 	{
-		// Falls back to _curWheel when no wheel reports the player. resetVars sets _curWheel to
-		// null, so the result can be null.
+		// Falls back to _curWheel, the wheel the player started the level in, when no wheel
+		// reports the player.
 		GameObject curWheel = _curWheel;
 
 		for(int i = 0; i < _gen.wheels.Count; i ++)
@@ -528,7 +528,7 @@ public class GameController : MonoBehaviour
 
 		score = 0;
 		newHighScore = false;
-		_curWheel = null;
+		_curWheel = _player.transform.parent.gameObject;
 		numHearts = 3;
 		numFullHearts = numHearts;
 

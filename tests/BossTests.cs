@@ -14,7 +14,13 @@ public class BossTests
 		foreach (string claw in new[] { "LeftClaw", "RightClaw", "LeftClaw", "RightClaw" })
 		{
 			Assert.False(GameController.gameComplete);
-			Play.run("touch bomb " + claw, "frames 60");
+			Play.run("touch bomb " + claw);
+			for (int i = 0; i < 60 && boss != null; i++)
+			{
+				float before = boss.transform.position.y;
+				Play.run("frames 1");
+				Assert.True(boss == null || boss.transform.position.y > before - 0.5f);
+			}
 			Assert.True(boss == null || boss.transform.position.y < y - 3);
 			if (boss != null) y = boss.transform.position.y;
 		}
@@ -62,6 +68,13 @@ public class BossTests
 		Play.run("frames 5");
 		Assert.True(bomb.activeSelf);
 		Assert.Equal(start.y, bomb.transform.position.y, 3);
+
+		Play.boot(40);
+		bomb = Play.gen.extras.First(o => o.name == "bomb");
+		Play.gen.wheels[3].GetComponent<WheelControl>().radius = 0.3f;
+		bomb.GetComponent<Bomb>().GetWheel();
+		Play.run("frames 3");
+		Assert.True(bomb.activeSelf);
 	}
 
 	[Fact]

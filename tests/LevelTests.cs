@@ -40,6 +40,22 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ALargeAxeOrACrossPlacedTurnedTurnsOnFromThatAngle()
+	{
+		foreach (var (level, name) in new[] { (3, "axeLarge"), (14, "cross") })
+		{
+			Play.boot(level);
+			GameObject go = Play.find(name);
+			go.transform.localRotation = Quaternion.Euler(0, 0, 30);
+			go.GetComponent<AxeLarge>()?.setUp(go.transform.position);
+			go.GetComponent<CrossTurner>()?.setUp(go.transform.position, 1, 0);
+			go.transform.position = Play.player.transform.position;
+			Play.run("frames 1");
+			Assert.InRange(go.transform.localEulerAngles.z, 25, 30);
+		}
+	}
+
+	[Fact]
 	public void DraggingTurnsOnlyThePlayersWheelWithItsRiders()
 	{
 		Play.boot(1);

@@ -33,7 +33,7 @@ public class LivesTests
 	}
 
 	[Fact]
-	public void DyingBetweenWheelsCountsTheWheelSheLastRode()
+	public void DyingBetweenWheelsOrAsSheAppearsCountsHerWheel()
 	{
 		Play.boot(1);
 		Play.run("move Player -0.96 -0.56", "frames 2", "touch axe Player", "frames 1");
@@ -41,6 +41,11 @@ public class LivesTests
 		Assert.Same(Play.gen.wheels[0].transform, Play.find("girlDeath").transform.parent);
 		Play.until(() => Play.player != null);
 		Assert.Equal(-1.92f, Play.player.transform.position.x, 3);
+		Play.gc.addTransition("Game");
+		Play.until(() => Play.player == null);
+		Play.until(() => Play.player != null);
+		Play.run("touch axe Player", "frames 1");
+		Assert.Same(Play.gen.wheels[0].transform, Play.find("girlDeath").transform.parent);
 	}
 
 	[Fact]
