@@ -422,7 +422,7 @@ public class BasicButton : MonoBehaviour {
 				Debug.Log("boom!!!");
 				SoundManager.PlaySFX(SoundManager.SFXTypes.btn_click,1,1,false,false  );
 				if(GameSettings.getPlatform() == GameSettings.PlatformTypes.web){
-					Application.OpenURL("www.studio.example/mobile/?ref=beneaththeLighthouse");
+					Application.OpenURL("https://www.studio.example/mobile/?ref=beneaththeLighthouse");
 					GameServices.TrackEvent("Cross Promo","more Ralnozo clicked","web");
 				}else{
 					CrossPromotion.instance.OpenMoreRalnozo();

@@ -114,14 +114,13 @@ public class ClockControl : MonoBehaviour {
 		int s = 0;
 		float f = _curTime;
 		
-		// Times of 10 minutes or more return early and leave the digits at their initial zeros.
-		// For example 125 seconds shows 2:05.
+		// Times of 10 minutes or more show 9:59. For example 125 seconds shows 2:05.
 		while(f >= 60){
 			f -= 60f;
 			m++;
 			if(m > 9){//can only display up to 9 minutes
 				m = 9;
-				return;
+				f = 59;
 			}
 		}
 		s = Mathf.FloorToInt(f);

@@ -49,7 +49,7 @@ public class GAFVideo : MonoBehaviour {
 
 		if (gafMovie)
 		{
-			if(gafMovie.isLoaded && !_isPlaying)
+			if(gafMovie.isLoaded && !_isPlaying && !_hasPlayed)
 			{
 				gafMovie.play();
 				_isPlaying = true;
@@ -64,7 +64,7 @@ public class GAFVideo : MonoBehaviour {
 		}
 		else if (gafBakedMovie)
 		{
-			if (gafBakedMovie.isLoaded && !_isPlaying)
+			if (gafBakedMovie.isLoaded && !_isPlaying && !_hasPlayed)
 			{
 				gafBakedMovie.play();
 				_isPlaying = true;
@@ -77,8 +77,10 @@ public class GAFVideo : MonoBehaviour {
 
 		if (finished){
 			
-			// Cleared so finishing is not detected again next frame while the scene loads.
+			// Cleared so finishing is not detected again next frame while the scene loads; the clip
+			// is not played again.
 			_isPlaying = false;
+			_hasPlayed = true;
 
 			proceedToNextScene();
 		}

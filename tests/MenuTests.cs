@@ -20,6 +20,7 @@ public class MenuTests
 		Play.scene("Game");
 		Play.until(() => Play.player != null);
 		Assert.Equal(1, GameController.gameLevel);
+		Assert.Single(Play.log.ToString().Split('\n'), l => l.StartsWith("[gaf] play storyOpen"));
 	}
 
 	[Fact]
@@ -106,7 +107,7 @@ public class MenuTests
 	{
 		title(RuntimePlatform.WebGLPlayer);
 		Play.run("click buttonRalnozo");
-		Assert.Contains("[application] open url www.studio.example/mobile/", Play.log.ToString());
+		Assert.Contains("[application] open url https://www.studio.example/mobile/", Play.log.ToString());
 		Assert.EndsWith("/ web", GameServices.tracked.Last());
 	}
 }
