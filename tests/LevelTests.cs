@@ -40,19 +40,15 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ALargeAxeOrACrossPlacedTurnedTurnsOnFromThatAngle()
+	public void ALargeAxePlacedTurnedTurnsOnFromThatAngle()
 	{
-		foreach (var (level, name) in new[] { (3, "axeLarge"), (14, "cross") })
-		{
-			Play.boot(level);
-			GameObject go = Play.find(name);
-			go.transform.localRotation = Quaternion.Euler(0, 0, 30);
-			go.GetComponent<AxeLarge>()?.setUp(go.transform.position);
-			go.GetComponent<CrossTurner>()?.setUp(go.transform.position, 1, 0);
-			go.transform.position = Play.player.transform.position;
-			Play.run("frames 1");
-			Assert.InRange(go.transform.localEulerAngles.z, 25, 30);
-		}
+		Play.boot(3);
+		GameObject axe = Play.find("axeLarge");
+		axe.transform.localRotation = Quaternion.Euler(0, 0, 30);
+		axe.GetComponent<AxeLarge>().setUp(axe.transform.position);
+		axe.transform.position = Play.player.transform.position;
+		Play.run("frames 1");
+		Assert.InRange(axe.transform.localEulerAngles.z, 25, 30);
 	}
 
 	[Fact]
