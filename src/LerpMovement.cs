@@ -15,6 +15,14 @@ public class LerpMovement : MonoBehaviour {
 	float _pause;
 	bool _hasLimits;
 	Vector2 _min, _max;
+	GameController _gc;
+
+	void Start() {
+		GameObject g = GameObject.FindWithTag("GameController");
+		if (g != null) {
+			_gc = g.GetComponent<GameController>();
+		}
+	}
 
 	public void move(Vector3 from, Vector3 to, bool clamp, float speed, float threshold) {
 		transform.position = from;
@@ -62,9 +70,8 @@ public class LerpMovement : MonoBehaviour {
 			// A level narrower than the screen keeps the camera on its centre.
 			p.x = _min.x > _max.x ? (_min.x + _max.x) * 0.5f : Mathf.Clamp(p.x, _min.x, _max.x);
 		}
-		GameObject g = GameObject.FindWithTag("GameController");
-		if (g != null) {
-			Vector2 c = g.GetComponent<GameController>().clampCameraToScreen(new Vector2(p.x, p.y));
+		if (_gc != null) {
+			Vector2 c = _gc.clampCameraToScreen(new Vector2(p.x, p.y));
 			p.x = c.x;
 			p.y = c.y;
 		}

@@ -14,6 +14,11 @@ public class SoundAmbiance : MonoBehaviour {
 	static bool _playing;
 
 	float _thunderWait = 5;
+	GameController _gc;
+
+	void Start() {
+		_gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
+	}
 
 	public static void setAmbianceLoops(GameController gc) {
 		stopInGameBg();
@@ -57,8 +62,7 @@ public class SoundAmbiance : MonoBehaviour {
 		if (!_playing || GameController.isPaused) {
 			return;
 		}
-		GameController gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		if (!gc.isRaining || gc.state != gc.IN_GAME) {
+		if (!_gc.isRaining || _gc.state != _gc.IN_GAME) {
 			return;
 		}
 

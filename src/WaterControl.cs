@@ -9,6 +9,11 @@ public class WaterControl : MonoBehaviour {
 	float _speed = 0.5f;
 	float _target;
 	bool _moving;
+	GameController _gc;
+
+	void Start() {
+		_gc = GameObject.FindWithTag("GameController").GetComponent<GameController>();
+	}
 
 	public void setNewWaterLevel(float y) {
 		_target = y;
@@ -22,7 +27,7 @@ public class WaterControl : MonoBehaviour {
 		Vector3 p = transform.position;
 		p.y = Mathf.MoveTowards(p.y, _target, _speed * Time.deltaTime);
 		transform.position = p;
-		GameObject.FindWithTag("GameController").GetComponent<GameController>().waterline = p.y;
+		_gc.waterline = p.y;
 		_moving = p.y != _target;
 	}
 }

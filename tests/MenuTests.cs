@@ -20,7 +20,7 @@ public class MenuTests
 		Play.scene("Game");
 		Play.until(() => Play.player != null);
 		Assert.Equal(1, GameController.gameLevel);
-		Assert.Single(Play.log.ToString().Split('\n'), l => l.StartsWith("[gaf] play storyOpen"));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Play.log.ToString(), @"\[gaf\] play storyOpen"));
 	}
 
 	[Fact]
