@@ -72,7 +72,7 @@ public class BasicButton : MonoBehaviour {
 
         _master = GameObject.FindWithTag("GameController");
         if(_master != null){
-            _gc = _master.GetComponent<GameController>() as GameController;
+            _gc = _master.GetComponent<GameController>();
         }
 		
 		_sr = GetComponent<Renderer>() as SpriteRenderer;

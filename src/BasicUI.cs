@@ -8,7 +8,7 @@ public class BasicUI : MonoBehaviour {
     {
 		// Parenting to the main camera keeps the element fixed on screen while the camera moves.
 		transform.parent = Camera.main.transform;
-		_sr = gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+		_sr = gameObject.GetComponent<SpriteRenderer>();
 	}
     /// <summary>
     /// Empty hook for subclasses to override.

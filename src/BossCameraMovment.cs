@@ -17,8 +17,8 @@ public class BossCameraMovment : MonoBehaviour {
 	void Start () {
 		
 		GameObject gameController = GameObject.FindWithTag("GameController");		
-        _gc = gameController.GetComponent<GameController>() as GameController;
-		_gen = gameController.GetComponent<Generator>() as Generator;
+        _gc = gameController.GetComponent<GameController>();
+		_gen = gameController.GetComponent<Generator>();
 		_finished = false;
 		// Pans visit wheels 2, 1 and 0 in turn, so _gen.wheels must hold at least three entries.
 		_index = 2;

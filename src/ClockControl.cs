@@ -34,7 +34,7 @@ public class ClockControl : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-		_sr = GetComponent<SpriteRenderer>() as SpriteRenderer;
+		_sr = GetComponent<SpriteRenderer>();
 		
 		// The colour comes from a _state set by setUp, which must run before Start. A white clock
 		// with no award keeps its original colours.
@@ -88,7 +88,7 @@ public class ClockControl : MonoBehaviour {
 		// and 0.19.
 		for(int i = 0; i < 3; i++){
 			GameObject d = Instantiate(DigitPF);
-			NumberFrame n = d.GetComponent<NumberFrame>() as NumberFrame;
+			NumberFrame n = d.GetComponent<NumberFrame>();
 			
 			n.show(0);
 		
@@ -130,7 +130,7 @@ public class ClockControl : MonoBehaviour {
 		if(m != _mins){
 			_mins = m;
 			
-			NumberFrame n = _digits[0].GetComponent<NumberFrame>() as NumberFrame;
+			NumberFrame n = _digits[0].GetComponent<NumberFrame>();
 			n.show(_mins);
 		}
 		
@@ -149,8 +149,8 @@ public class ClockControl : MonoBehaviour {
 				t1 = int.Parse(c.ToString());
 			}
 			
-			NumberFrame n1 = _digits[1].GetComponent<NumberFrame>() as NumberFrame;
-			NumberFrame n2 = _digits[2].GetComponent<NumberFrame>() as NumberFrame;
+			NumberFrame n1 = _digits[1].GetComponent<NumberFrame>();
+			NumberFrame n2 = _digits[2].GetComponent<NumberFrame>();
 			
 			n1.show(t0);
 			n2.show(t1);

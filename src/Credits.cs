@@ -42,14 +42,14 @@ public class Credits : MonoBehaviour {
     {
 		GameObject gameController = GameObject.FindWithTag("GameController");
         if(gameController != null){
-            _gc = gameController.GetComponent<GameController>() as GameController;
+            _gc = gameController.GetComponent<GameController>();
 			// State is set to CREDITS, which PLAY and SCORES-aware buttons check. If the tag is
 			// missing, _gc stays null and the next line throws.
 			_gc.state = _gc.CREDITS;
         }
         
 		_gc.playGUISFX();
-        _sr = gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        _sr = gameObject.GetComponent<SpriteRenderer>();
 		
 		// Scrolling starts disabled, so Update does nothing. _btns, _bg, _minY and _maxY are never
 		// set here, and CreateLevelButton would fail on the null list.
@@ -68,7 +68,7 @@ public class Credits : MonoBehaviour {
 		
 		b.name = "lvl_" + i;
 		
-		LevelSelectButtonDisplay bd = b.GetComponent<LevelSelectButtonDisplay>() as LevelSelectButtonDisplay;
+		LevelSelectButtonDisplay bd = b.GetComponent<LevelSelectButtonDisplay>();
 		bd.setUp(i);
 		
 		float btnH = b.GetComponent<SpriteRenderer>().sprite.bounds.size.y*0.492f;

@@ -14,7 +14,7 @@ public class CupControl : MonoBehaviour {
 	public bool animComplete;
 	
     void Awake(){
-		_sr = GetComponent<SpriteRenderer>() as SpriteRenderer;
+		_sr = GetComponent<SpriteRenderer>();
 		
 		_index = 0;
 		

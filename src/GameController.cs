@@ -373,18 +373,18 @@ public class GameController : MonoBehaviour
 
 	public void addTransition(string toScene,bool shouldFadeOut = true,bool setToBack = false)
 	{
-		GameObject trans = GameObject.Instantiate(transitionPF) as GameObject;	
+		GameObject trans = GameObject.Instantiate(transitionPF);	
 		trans.GetComponent<Transition>().setUp(toScene, shouldFadeOut,setToBack);
 	}
 
 	private void addInGameUI()
 	{
-		_timerUI = GameObject.Instantiate(TimerPF) as GameObject;
+		_timerUI = GameObject.Instantiate(TimerPF);
 
 		if(!AdsManager.instance.AreAdsRemoved() && GameSettings.getPlatform() != GameSettings.PlatformTypes.web) {
 			_hearts = new List<GameObject> (numHearts);
 			for (int i = 0; i < numHearts; i++) {
-				GameObject heart = GameObject.Instantiate (HeartPF) as GameObject;
+				GameObject heart = GameObject.Instantiate (HeartPF);
 				bool full = true;
 				if (i > numFullHearts) {
 					full = false;
@@ -397,7 +397,7 @@ public class GameController : MonoBehaviour
 		
 		//Show tutorial tip
 		if(gameLevel == 1){
-			GameObject tut = GameObject.Instantiate(tutorialPF) as GameObject;
+			GameObject tut = GameObject.Instantiate(tutorialPF);
 			Vector3 tutPos = this.transform.position;
 			Transform wheelZero = _gen.wheels[0].transform;
 			tutPos.x = wheelZero.position.x + 0.11f;
@@ -754,7 +754,7 @@ public class GameController : MonoBehaviour
 			updateAwards(award);
 		}
 
-		_levelCompleteMenu = GameObject.Instantiate(levelCompleteMenuPF) as GameObject;
+		_levelCompleteMenu = GameObject.Instantiate(levelCompleteMenuPF);
 		_levelCompleteMenu.GetComponent<LevelComplete>().setUp(award,timeTaken);
 		Destroy(_timerUI);
 	}
@@ -779,7 +779,7 @@ public class GameController : MonoBehaviour
 		int i =0;
 
 		for (i = 0; i < _gen.activeTiles.Count; i ++) {
-			GameObject go = _gen.activeTiles[i] as GameObject;
+			GameObject go = _gen.activeTiles[i];
 			// Destroyed entries are skipped; the lists can still hold references to destroyed
 			// objects.
 			if(go == null){ // had to add this because 
@@ -794,7 +794,7 @@ public class GameController : MonoBehaviour
 		
 		//extra tiles
 		for (i = 0; i < _gen.extras.Count; i ++) {
-			GameObject go = _gen.extras[i] as GameObject;
+			GameObject go = _gen.extras[i];
 			if(go == null){ // had to add this because 
 				continue;	// girl tries to call heart go, when already destroyed
 			}
@@ -809,7 +809,7 @@ public class GameController : MonoBehaviour
 		
 		//Oject Tiles
 		for (i = 0; i < _gen.obsticals.Count; i ++) {
-			GameObject go = _gen.obsticals[i] as GameObject;
+			GameObject go = _gen.obsticals[i];
 			if(go == null){ // had to add this because 
 				continue;	// girl tries to call heart go, when already destroyed
 			}
@@ -868,7 +868,7 @@ public class GameController : MonoBehaviour
 	private void addGameOverMenu(){
 		// With ads removed, no game over menu is created.
 		if(!AdsManager.instance.AreAdsRemoved ()) {
-			_gameOverMenu = GameObject.Instantiate (gameOverMenuPF) as GameObject;
+			_gameOverMenu = GameObject.Instantiate (gameOverMenuPF);
 		}
 	}
 
@@ -893,7 +893,7 @@ public class GameController : MonoBehaviour
 
 	private void addPauseMenu(){
 		if(_pauseMenu == null){
-			_pauseMenu = GameObject.Instantiate (pausePF) as GameObject; 
+			_pauseMenu = GameObject.Instantiate (pausePF); 
 			Vector3 camPos = Camera.main.transform.position;
 			_pauseMenu.transform.position = new Vector3(camPos.x, camPos.y, _pauseMenu.transform.position.z);
 		}

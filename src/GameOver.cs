@@ -18,7 +18,7 @@ public class GameOver : BasicUI {
 		transform.position = newPos;
 		
 		_sr.enabled = false;
-		SpriteRenderer[] sprs = gameObject.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
+		SpriteRenderer[] sprs = gameObject.GetComponentsInChildren<SpriteRenderer>();
 		
 		foreach(SpriteRenderer s in sprs){
 			s.enabled = false;
@@ -33,7 +33,7 @@ public class GameOver : BasicUI {
 			if(_wait <= 0){
 				_sr.enabled = true;
 				
-				SpriteRenderer[] sprs = gameObject.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
+				SpriteRenderer[] sprs = gameObject.GetComponentsInChildren<SpriteRenderer>();
 		
 				foreach(SpriteRenderer s in sprs){
 					s.enabled = true;
