@@ -40,7 +40,6 @@ public class Bomb : BasicObject {
 		translateStartPosition();
 
 		_curPos = transform.position;
-		Vector3 localPos = transform.localPosition;
 
 		createBG();
 	}
@@ -73,10 +72,7 @@ public class Bomb : BasicObject {
 		gameObject.SetActive(true);
 
 		_rb.isKinematic = true;
-		Vector2 vel = gameObject.GetComponent<Rigidbody2D>().velocity;
-		vel.x = 0;
-		vel.y = 0;
-		_rb.velocity = vel;
+		_rb.velocity = Vector2.zero;
 
 		translateStartPosition();
 		_curPos = transform.position;

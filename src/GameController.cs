@@ -1018,7 +1018,7 @@ public class GameController : MonoBehaviour
 	{
 		//pan player and boss into view
 		Camera.main.GetComponent<CameraControl>().holdCameraPos(1f);
-		BossCameraMovment bcm = gameObject.AddComponent<BossCameraMovment>();
+		gameObject.AddComponent<BossCameraMovment>();
 	}
 
 	public void ExternalQuit()
