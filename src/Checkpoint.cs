@@ -26,16 +26,16 @@ public class Checkpoint : MonoBehaviour {
             _player = _gc.GetPlayer();
         } else {
 
-            Vector3 _from = new Vector3((transform.position.x-0.1f), (transform.position.y+0.1f) , 10);
-            Vector3 _to = new Vector3((transform.position.x+0.1f), (transform.position.y+0.1f) , 10);
-            Vector3 _to2 = new Vector3((transform.position.x+0.1f), (transform.position.y-0.1f) , 10);
-            Vector3 _from2 = new Vector3((transform.position.x-0.1f), (transform.position.y-0.1f) , 10);
+            Vector3 topLeft = new Vector3((transform.position.x-0.1f), (transform.position.y+0.1f) , 10);
+            Vector3 topRight = new Vector3((transform.position.x+0.1f), (transform.position.y+0.1f) , 10);
+            Vector3 bottomRight = new Vector3((transform.position.x+0.1f), (transform.position.y-0.1f) , 10);
+            Vector3 bottomLeft = new Vector3((transform.position.x-0.1f), (transform.position.y-0.1f) , 10);
 
             // Draws a 0.2 by 0.2 square around the checkpoint that shows only in the editor.
-            Debug.DrawLine(_from, _to, Color.cyan);
-            Debug.DrawLine(_to, _to2, Color.cyan);
-            Debug.DrawLine(_to2, _from2, Color.cyan);
-            Debug.DrawLine(_from2, _from, Color.cyan);
+            Debug.DrawLine(topLeft, topRight, Color.cyan);
+            Debug.DrawLine(topRight, bottomRight, Color.cyan);
+            Debug.DrawLine(bottomRight, bottomLeft, Color.cyan);
+            Debug.DrawLine(bottomLeft, topLeft, Color.cyan);
 
 
             // alreadyLocated makes sure the checkpoint is handed to the controller only once.

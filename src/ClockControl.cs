@@ -82,7 +82,7 @@ public class ClockControl : MonoBehaviour {
 		_mins = 0;
 		_secs = 0;
 		
-		float _xGap = 0.2f;
+		float xGap = 0.2f;
 		
 		// Creates three digits. The gap shrinks as i grows, so the x positions are -0.07, 0.095
 		// and 0.19.
@@ -98,12 +98,12 @@ public class ClockControl : MonoBehaviour {
 			Vector3 pos = d.transform.localPosition;
 			
 			pos.x = -0.07f;
-			pos.x += _xGap * i;
+			pos.x += xGap * i;
 			d.transform.localPosition = pos;
 			
 			_digits.Add(d);
 
-			_xGap -= 0.035f*i;
+			xGap -= 0.035f*i;
 		}
 		
 	}

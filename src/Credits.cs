@@ -191,9 +191,9 @@ public class Credits : MonoBehaviour {
             GameObject o = _btns[i];
 			
 			// Picks the button closest to the target line; delta starts at 100 as "no match yet".
-			float a = _targetYAdjust - o.transform.position.y;			
-			if(a < Mathf.Abs(delta)){
-				delta = a;				
+			float dist = _targetYAdjust - o.transform.position.y;			
+			if(dist < Mathf.Abs(delta)){
+				delta = dist;				
 				_targetY = -o.transform.localPosition.y + _targetYAdjust;
 			}
 		}

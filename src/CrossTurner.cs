@@ -38,19 +38,19 @@ public class CrossTurner : MonoBehaviour {
         _size = new Vector2(0,0);
 
         // Sets up every child tagged "Part" and keeps the largest width and height among them.
-        Transform[] arr1 = gameObject.GetComponentsInChildren<Transform>();
-        foreach (Transform t in arr1) {
+        Transform[] children = gameObject.GetComponentsInChildren<Transform>();
+        foreach (Transform t in children) {
             if (t.gameObject.tag == "Part") {
                 t.gameObject.GetComponent<CrossPart>().setUp(spriteIndex);
 
-                SpriteRenderer _sr = t.gameObject.GetComponent<SpriteRenderer>();
+                SpriteRenderer sr = t.gameObject.GetComponent<SpriteRenderer>();
 
-                if (_sr.bounds.size.x > _size.x) {
-                    _size.x = _sr.bounds.size.x;
+                if (sr.bounds.size.x > _size.x) {
+                    _size.x = sr.bounds.size.x;
                 }
 
-                if (_sr.bounds.size.y > _size.y) {
-                    _size.y = _sr.bounds.size.y;
+                if (sr.bounds.size.y > _size.y) {
+                    _size.y = sr.bounds.size.y;
                 }
             }
         }
@@ -82,7 +82,7 @@ public class CrossTurner : MonoBehaviour {
     void rotateWithVelocity() {
         // Turns 30 degrees per second; a positive _dir turns clockwise.
         _angle-=_dir*_rotVel*Time.deltaTime;
-        Quaternion _to = Quaternion.Euler(0,0,_angle);
-        transform.localRotation = _to;
+        Quaternion rot = Quaternion.Euler(0,0,_angle);
+        transform.localRotation = rot;
     }
 }

@@ -46,14 +46,14 @@ public class CupControl : MonoBehaviour {
 			return;
 		}
 		
-		bool a = false;
+		bool frameChanged = false;
 		
 		_t -= Time.deltaTime;
 		while(_t < 0 ){
 			_t += _fGap;
 			_index++;
 			
-			a = true;
+			frameChanged = true;
 			
 			// The renderer stays hidden until frame 10, so the earlier frames are never seen.
 			if(_index == 10){
@@ -66,10 +66,10 @@ public class CupControl : MonoBehaviour {
 		if(_index >= sprites.Length){
 			
 			animComplete = true;
-			a = false;
+			frameChanged = false;
 		}
 		
-		if(a){
+		if(frameChanged){
 			_sr.sprite = sprites[_index];
 		}
 	}

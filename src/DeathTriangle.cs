@@ -29,8 +29,8 @@ public class DeathTriangle : MonoBehaviour {
         _vx = vels.x;
         _vy = vels.y;
 
-        Quaternion _to = Quaternion.Euler(0,0,angle);
-        transform.rotation = _to;
+        Quaternion rot = Quaternion.Euler(0,0,angle);
+        transform.rotation = rot;
     }
 
     void Update() {

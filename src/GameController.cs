@@ -324,15 +324,15 @@ public class GameController : MonoBehaviour
 
 	public void waterSwitchActivated()
 	{
-		int pos = 0;
+		int i = 0;
 		//This makes sure it fits within a tile of -1
 		float finalPos = -numRows * GameController.TILE_SIZE;
 
 		// Picks the highest wheel lying more than one tile below the current waterline. If none
 		// qualifies, the water drains to the level bottom.
-		for(pos = 0; pos < _gen.wheels.Count; pos ++)
+		for(i = 0; i < _gen.wheels.Count; i ++)
 		{
-			GameObject wheel = _gen.wheels[pos];
+			GameObject wheel = _gen.wheels[i];
 			float wheelY = wheel.transform.position.y;
 			if(wheelY < (waterline - GameController.TILE_SIZE)){
 				if(wheelY > finalPos){
@@ -341,9 +341,9 @@ public class GameController : MonoBehaviour
 			}
 		}
 
-		for(pos = 0; pos < _gen.water.Count; pos ++)
+		for(i = 0; i < _gen.water.Count; i ++)
 		{
-			GameObject water = _gen.water[pos];
+			GameObject water = _gen.water[i];
 			water.GetComponent<WaterControl>().setNewWaterLevel(finalPos);
 		}
 
