@@ -194,9 +194,9 @@ public class BossControl : MonoBehaviour {
             _nextPos = _ts[_posIndex+1].position;
             _nextPos.y-=2.45f;
         } else {
-            // After the last wheel the target is below the level: for 100 rows, 100 * 0.08 * -0.5
-            // - 2.5 = -6.5.
-            _nextPos.y = _gc.numRows * 0.08f * -0.5f;
+            // After the last wheel the target is below the level: for 100 rows, 100 * TILE_SIZE *
+            // -0.5 - 2.5 = -6.5.
+            _nextPos.y = _gc.numRows * GameController.TILE_SIZE * -0.5f;
             _nextPos.y-=2.5f;
         }
     }

@@ -25,9 +25,9 @@ public class CloudControl : BasicObject {
         _m = GameObject.FindWithTag("GameController");
         _gc = _m.GetComponent<GameController>();
 
-        // Level size in world units at 0.08 per tile.
-        _levelWidth = _gc.numCols * 0.08f;
-        _levelHeight = _gc.numRows * 0.08f;
+        // Level size in world units.
+        _levelWidth = _gc.numCols * GameController.TILE_SIZE;
+        _levelHeight = _gc.numRows * GameController.TILE_SIZE;
         _maxDist = Utils.randomDistribution(1, 20, 1) * 0.01f;
         // The random distance above is overwritten; every cloud moves 0.02 each way.
         _maxDist = 0.02f;

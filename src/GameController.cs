@@ -5,7 +5,7 @@ using System.Xml;
 public class GameController : MonoBehaviour
 {
 	public const float TILE_SIZE = 0.08f;
-	public const int PIXELS_PER_UNIT = 100; // Should match Unity Setting: Ppx/Unit
+	public const int PIXELS_PER_UNIT = 100; // Should match Unity Setting: Pixels Per Unit
 
 	public static List<float> lvlTimes;
 
