@@ -36,8 +36,7 @@ public class AxeControl : MonoBehaviour {
 	void swing() {
 		_rotVel += Time.deltaTime * (_dir * _accel);
 		_angle += _rotVel;
-		Quaternion newRot = Quaternion.Euler(0, 0, _angle);
-		transform.localRotation = newRot;
+		transform.localRotation = Quaternion.Euler(0, 0, _angle);
 
 		if (_angle > 0) {
 			// The sound fires once per swing, on the frame the speed first crosses 1 toward

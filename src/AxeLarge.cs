@@ -44,8 +44,7 @@ public class AxeLarge : MonoBehaviour {
 			// axe turns at a steady 20 degrees per second once active.
 			_angle += Time.deltaTime * (_dir * _accel);
 
-			Quaternion newRot = Quaternion.Euler(0, 0, _angle);
-			transform.localRotation = newRot;
+			transform.localRotation = Quaternion.Euler(0, 0, _angle);
 		}
 	}
 
@@ -55,8 +54,7 @@ public class AxeLarge : MonoBehaviour {
 			// Snaps the axe back to upright so it is not left mid-swing after the kill.
 			_angle = 0;
 
-			Quaternion newRot = Quaternion.Euler(0, 0, _angle);
-			transform.localRotation = newRot;
+			transform.localRotation = Quaternion.Euler(0, 0, _angle);
 		}
 	}
 }

@@ -82,7 +82,6 @@ public class CrossTurner : MonoBehaviour {
     void rotateWithVelocity() {
         // Turns 30 degrees per second; a positive _dir turns clockwise.
         _angle-=_dir*_rotVel*Time.deltaTime;
-        Quaternion rot = Quaternion.Euler(0,0,_angle);
-        transform.localRotation = rot;
+        transform.localRotation = Quaternion.Euler(0,0,_angle);
     }
 }

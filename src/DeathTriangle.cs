@@ -29,8 +29,7 @@ public class DeathTriangle : MonoBehaviour {
         _vx = vels.x;
         _vy = vels.y;
 
-        Quaternion rot = Quaternion.Euler(0,0,angle);
-        transform.rotation = rot;
+        transform.rotation = Quaternion.Euler(0,0,angle);
     }
 
     void Update() {

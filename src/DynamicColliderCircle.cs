@@ -22,8 +22,7 @@ public class DynamicColliderCircle : BasicObject {
         float p = (_endAngle-_startAngle)/pointInterval;
 
         while (a <= _endAngle) {
-            Vector2 v1 = Utils.vectorFromAngle(a, radius);
-            _verticies.Add(v1);
+            _verticies.Add(Utils.vectorFromAngle(a, radius));
             a+=p;
         }
 
@@ -31,14 +30,12 @@ public class DynamicColliderCircle : BasicObject {
         radius+=0.1f;
         a-=p;
         while (a >= _startAngle) {
-            Vector2 v1 = Utils.vectorFromAngle(a, radius);
-            _verticies.Add(v1);
+            _verticies.Add(Utils.vectorFromAngle(a, radius));
             a-=p;
         }
 
         // Repeating the first point closes the outline.
-        Vector2 v2 = _verticies[0];
-        _verticies.Add(v2);
+        _verticies.Add(_verticies[0]);
         _col.points = _verticies.ToArray();
     }
 
